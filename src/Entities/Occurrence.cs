@@ -1,5 +1,4 @@
 using System;
-using torneTec.EIF.Datamanager.Base.Entities;
 using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Helpers.DataAccessor;
 using TorneTec.Hbc.Data.Management;

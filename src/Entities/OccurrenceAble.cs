@@ -5,7 +5,6 @@ using System.Collections;
 using TorneTec.Hbc.Data.Helpers.DataAccessor;
 using System.Collections.Generic;
 using System.Linq;
-using TorneTec.Hbc.Data.Helpers.Transition;
 using torneTec.Common.Foundation.GraphAlgorithms;
 
 namespace torneTec.EIF.Datamanager.Application.Entities

@@ -6,10 +6,8 @@ using System.Linq;
 
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.FundamentalTypes;
-using torneTec.EIF.ActionProcessor.Entities;
 using torneTec.EIF.Datamanager.Base.DataAccessor;
 
-using torneTec.EIF.Datamanager.Base.Property;
 
 
 using torneTec.EIF.Action;
@@ -17,10 +15,8 @@ using torneTec.EIF.Tools;
 
 using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Helpers.DataAccessor;
-using TorneTec.Hbc.Data.Helpers.Forest;
 using TorneTec.Hbc.Data.Helpers.Function;
 using TorneTec.Hbc.Data.Helpers.Misc;
-using TorneTec.Hbc.Data.Helpers.Property;
 using TorneTec.Hbc.Data.Management;
 
 namespace torneTec.EIF.Datamanager.Application.Entities

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Helpers.DataAccessor;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
 using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Helpers.DataAccessor;
 using TorneTec.Hbc.Data.Management;

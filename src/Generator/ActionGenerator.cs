@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Management;
 using System.Collections;
-using TorneTec.Hbc.Data.Helpers.Generator;
 using TorneTec.Hbc.Data.Helpers.Function;
 using TorneTec.Hbc.Data.Helpers.DataAccessor;
 

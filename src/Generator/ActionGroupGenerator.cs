@@ -7,13 +7,10 @@ namespace torneTec.EIF.Datamanager.Application.Generator
     using System.Xml;
 
     using TorneTec.Hbc.Data;
-    using TorneTec.Hbc.Data.Helpers.Forest;
-    using TorneTec.Hbc.Data.Helpers.Generator;
+    using TorneTec.Hbc.Data.Management;
     using TorneTec.Hbc.Data.Helpers.Misc;
-    using TorneTec.Hbc.Data.Helpers.Property;
 
     using torneTec.EIF.Action;
-    using torneTec.EIF.Action.Entities;
 
     using torneTec.EIF.Tools;
     

@@ -1,14 +1,10 @@
 using System;
 using System.Collections.Generic;
-using TorneTec.Hbc;
 using TorneTec.Hbc.Data;
-using TorneTec.Hbc.Data.Expressions;
 using TorneTec.Hbc.Data.Management;
-using TorneTec.Hbc.Data.Helpers;
 using TorneTec.Hbc.Data.Helpers.DataAccessor;
 using TorneTec.Hbc.Data.Helpers.RelationAccessor;
 using torneTec.Common.Foundation.FundamentalTypes;
-using torneTec.Common.Foundation.BasicDataStructures;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.GraphAlgorithms;
 

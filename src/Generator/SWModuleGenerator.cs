@@ -6,20 +6,12 @@ namespace torneTec.EIF.Datamanager.Application.Generator
 
     using torneTec.Common.Foundation.BasicDataStructureInterfaces;
     using torneTec.EIF.Datamanager.Base.DataAccessor;
-    using torneTec.EIF.Datamanager.Base.Generator;
-    using torneTec.EIF.Datamanager.Base.Manager;
-    using torneTec.EIF.Datamanager.Base.Policy;
-    using torneTec.EIF.Datamanager.Base.Property;
-    using torneTec.EIF.Datamanager.Base.Resource;
     using torneTec.EIF.Tools;
     using torneTec.Common.Foundation.FundamentalTypes;
 
     using TorneTec.Hbc.Data;
-    using TorneTec.Hbc.Data.Helpers;
     using TorneTec.Hbc.Data.Helpers.DataAccessor;
-    using TorneTec.Hbc.Data.Helpers.Generator;
     using TorneTec.Hbc.Data.Management;
-    using TorneTec.Hbc.Data.Helpers.Forest;
     using TorneTec.Hbc.Data.Helpers.Misc;
 
     /// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using TorneTec.Hbc.Data;
-using TorneTec.Hbc.Data.Helpers.Generator;
 using TorneTec.Hbc.Data.Management;
 
 using torneTec.EIF.Action;

@@ -7,7 +7,6 @@ using TorneTec.Hbc.Data.Management;
 using torneTec.EIF.Dataobject.Definitions;
 using torneTec.EIF.Datamanager.Application.Generator;
 using torneTec.EIF.Tools;
-using TorneTec.Hbc.Data.Helpers.Generator;
 
 namespace torneTec.EIF.Datamanager.Application.Generator
 {

@@ -12,8 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
-using torneTec.EIF.ActionProcessor;
-using torneTec.EIF.ActionProcessor.Interfaces;
 using TorneTec.Hbc.Data.Helpers.DataAccessor;
 
 #endregion
