@@ -193,17 +193,16 @@ namespace TorneTec.Hbc.Data.Management
             this.SetGetterFunction(obj => this.Resolve(obj).GetValue(obj));
             this.SetSetterFunction((obj, value) => this.Resolve(obj).SetValue(obj, value));
 
-            VoidFunctor<object, PropertyChangedEventArgs<IObjectBase, T>> forward = (sender, e) => this.RaiseEvent(e);
-            VoidFunctor<object, PropertyChangedEventArgs<IObjectBase, T>> forwardKernel = (sender, e) =>
+            // A source's change reaches subscribers when the object shows that source's value.
+            VoidFunctor<object, PropertyChangedEventArgs<IObjectBase, T>> forward = (sender, e) =>
             {
-                if (this.Resolve(e.Object) == this.kernelAccessor)
+                if (e == null || e.Object == null || this.Resolve(e.Object) == sender)
                 {
                     this.RaiseEvent(e);
                 }
             };
             this.ChangedWrapper.ConnectFunctor = sender =>
             {
-                this.kernelAccessor.Changed += forwardKernel;
                 foreach (IDataAccessor<T> source in this.Sources())
                 {
                     source.Changed += forward;
@@ -211,7 +210,6 @@ namespace TorneTec.Hbc.Data.Management
             };
             this.ChangedWrapper.UnConnectFunctor = sender =>
             {
-                this.kernelAccessor.Changed -= forwardKernel;
                 foreach (IDataAccessor<T> source in this.Sources())
                 {
                     source.Changed -= forward;
@@ -230,11 +228,11 @@ namespace TorneTec.Hbc.Data.Management
         }
 
         /// <summary>
-        /// The accessors of every property set that provides this value.
+        /// The kernel accessor and those of every property set that provides this value.
         /// </summary>
         private IEnumerable<IDataAccessor<T>> Sources()
         {
-            return this.manager.PropertySetEntityTypes.Select(this.Provided).Where(a => a != null).Distinct().ToList();
+            return this.manager.PropertySetEntityTypes.Select(this.Provided).Where(a => a != null).Concat(new[] { this.kernelAccessor }).ToList();
         }
 
         private IDataAccessor<T> Provided(string entityTypeName)
