@@ -8,6 +8,9 @@ using Xunit;
 using static Tests.Model;
 
 using Flags = torneTec.EIF.Datamanager.Application.Entities.AddressableFlags;
+using MemoryFlags = torneTec.EIF.Dataobject.Definitions.Memory.Flags;
+using SegmentFlags = torneTec.EIF.Dataobject.Definitions.Segment.Flags;
+using SymbolFlags = torneTec.EIF.Dataobject.Definitions.Symbol.Flags;
 
 namespace Tests
 {
@@ -125,7 +128,7 @@ namespace Tests
         [Fact]
         public void MemoryContentIsReadOnly()
         {
-            IObjectBase memory = this.model.Make(Memory, 0x100UL, new List<byte> { 1, 2 }, (torneTec.EIF.Dataobject.Definitions.Memory.Flags)0);
+            IObjectBase memory = this.model.Make(Memory, 0x100UL, new List<byte> { 1, 2 }, (MemoryFlags)0);
 
             Assert.Equal(new byte[] { 1, 2 }, this.model.Get<IList<byte>>("Content", memory));
             Assert.False(this.model.Set<IList<byte>>("Content", memory, new List<byte> { 3 }));
@@ -268,8 +271,8 @@ namespace Tests
             IObjectBase addOn = this.model.Make(SWModule);
             IObjectBase copy = this.model.Make(SWModule);
             IObjectBase status = this.model.Make("torneTec_EIF_Cfg_Status");
-            this.model.Link(Symbol, this.model.Make(Symbol, "A", 0UL, 1UL, (torneTec.EIF.Dataobject.Definitions.Symbol.Flags)0x20), addOn);
-            this.model.Link(Symbol, this.model.Make(Symbol, "B", 0UL, 1UL, (torneTec.EIF.Dataobject.Definitions.Symbol.Flags)0x21), copy);
+            this.model.Link(Symbol, this.model.Make(Symbol, "A", 0UL, 1UL, (SymbolFlags)0x20), addOn);
+            this.model.Link(Symbol, this.model.Make(Symbol, "B", 0UL, 1UL, (SymbolFlags)0x21), copy);
             this.model.Link(Status, status, copy);
             this.model.Link(Original, plain, status);
 
@@ -288,7 +291,7 @@ namespace Tests
             IObjectBase module = this.model.Make(SWModule);
             IObjectBase occurrence = this.model.Make(Occurrence, 0x10UL, 0u);
             IObjectBase segment = this.model.Make(Segment);
-            IObjectBase memory = this.model.Make(Memory, 0x100UL, new List<byte> { 1 }, (torneTec.EIF.Dataobject.Definitions.Memory.Flags)0);
+            IObjectBase memory = this.model.Make(Memory, 0x100UL, new List<byte> { 1 }, (MemoryFlags)0);
             IObjectBase symbol = this.model.Make(Symbol, "S", 0UL, 1UL);
             IObjectBase tag = this.model.Make(Tag, "Key", "Value");
             IObjectBase action = this.model.Make(Actions, "Init", "1");
@@ -313,6 +316,139 @@ namespace Tests
             Assert.Equal("1+2", this.model.Get<string>("Action", action));
             Assert.True(this.model.Set("IsDeleted", action, true));
             Assert.True(this.model.Get<bool>("IsDeleted", action));
+        }
+        [Fact]
+        public void SegmentContentAddrReadsItsParameter()
+        {
+            IObjectBase withInt = this.model.Make(Segment, "S", 0UL, 0UL, (SegmentFlags)0, 0x20UL);
+            IObjectBase withString = this.model.Make(Segment);
+            IObjectBase text = this.model.Make("torneTec_EIF_Segment_Param_Content_String");
+            this.model.Set("Address", text, "0x10");
+            this.model.Link("torneTec_EIF_Segment_Param_Content_StringInt", text, withString);
+            IObjectBase bare = this.model.Make(Segment);
+
+            Assert.Equal(0x20UL, this.model.Get<ulong>("ContentAddr", withInt));
+            Assert.Equal(0x10UL, this.model.Get<ulong>("ContentAddr", withString));
+            Assert.False(this.model.Get<bool>("ContentAvail", bare));
+            Assert.Equal(0UL, this.model.Get<ulong>("ContentAddr", bare));
+            Assert.True(this.model.Get<bool>("ContentAvail", bare));
+            Assert.False(this.model.Set("ContentAddr", withInt, 1UL));
+            Assert.False(this.model.Set("ContentAvail", withInt, false));
+            Assert.Equal(0x20UL, this.model.Get<ulong>("ContentAddr", withInt));
+        }
+
+        [Fact]
+        public void SegmentDeleteDeletesSegmentableAndParameters()
+        {
+            IObjectBase segment = this.model.Make(Segment, "S", 0UL, 0UL, (SegmentFlags)0, 0x20UL);
+            IObjectBase segmentable = this.model.Children(Segmentables, segment).Single();
+            IObjectBase parameter = this.model.Children("torneTec_EIF_Segment_Param_Content_StringInt", segment).Single();
+
+            Assert.True(this.model.Set("IsDeleted", segment, true));
+            Assert.True(this.model.Get<bool>("IsDeleted", segment));
+            Assert.True(this.model.Get<bool>("IsDeleted", segmentable));
+            Assert.True(this.model.StoredDeleted(parameter));
+        }
+
+        [Fact]
+        public void SegmentableStringValuesAreWritableText()
+        {
+            IObjectBase text = this.model.Make(Segmentables, "Base", "Size");
+            IObjectBase number = this.model.Make(Segmentables, 1UL, 2UL);
+
+            Assert.True(this.model.Set("Address", text, "Base+4"));
+            Assert.True(this.model.Set("Length", text, "Size-1"));
+            Assert.Equal("Base+4", this.model.Get<string>("Address", text));
+            Assert.Equal("Size-1", this.model.Get<string>("Length", text));
+            Assert.True(this.model.Set("IsDeleted", text, true));
+            Assert.True(this.model.Set("IsDeleted", number, true));
+            Assert.True(this.model.Get<bool>("IsDeleted", text));
+            Assert.True(this.model.Get<bool>("IsDeleted", number));
+        }
+
+        [Fact]
+        public void SymbolAddressAndLengthComeFromItsSegmentable()
+        {
+            IObjectBase number = this.model.Make(Symbol, "N", 0x100UL, 4UL);
+            IObjectBase text = this.model.Make(Symbol, "T", "Base", "0x8");
+
+            Assert.Equal(0x100UL, this.model.Get<ulong>("Address", number));
+            Assert.Equal(4UL, this.model.Get<ulong>("Length", number));
+            Assert.Equal(0UL, this.model.Get<ulong>("Address", text));
+            Assert.Equal(8UL, this.model.Get<ulong>("Length", text));
+        }
+
+        [Fact]
+        public void SymbolWithoutSegmentableGetsANewIntegerOne()
+        {
+            IObjectBase symbol = this.model.Make(Symbol, "N", 0x100UL, 4UL);
+            IObjectBase text = this.model.Make(Symbol, "T", "Base", "0x8");
+            this.model.Link("torneTec_EIF_Segmentable_Int", this.model.Make(Segmentables, 0x200UL, 2UL), text);
+            this.model.Relation("torneTec_EIF_Segmentable_Int").Clear(symbol);
+
+            Assert.Equal(0x200UL, this.model.Get<ulong>("Address", text));
+            Assert.Equal(0UL, this.model.Get<ulong>("Length", symbol));
+            Assert.Equal("torneTec_EIF_Segmentable_Int", this.model.Get<string>("EntityTypeName", this.model.Children(Segmentables, symbol).Single()));
+        }
+
+        /// <summary>
+        /// A module whose original holds a memory block at 0x1000 with bytes 01 02 03 04 05 06 07 08,
+        /// and a symbol of the module; the original has a symbol of the same name.
+        /// </summary>
+        private ulong MemoryValue(ulong address, ulong length, uint flags)
+        {
+            IObjectBase module = this.model.Make(SWModule);
+            IObjectBase original = this.model.Make(SWModule);
+            IObjectBase symbol = this.model.Make(Symbol, "Speed", 0UL, 0UL);
+            IObjectBase originalSymbol = this.model.Make(Symbol, "Speed", address, length, (SymbolFlags)flags);
+            this.model.Link("torneTec_EIF_Datahandler_Configuration_Object_Original", original, module);
+            this.model.Link(Symbol, symbol, module);
+            this.model.Link(Symbol, this.model.Make(Symbol, "Other", 0x1000UL, 1UL, (SymbolFlags)0x40), original);
+            this.model.Link(Symbol, originalSymbol, original);
+            this.model.Link(Memory, this.model.Make(Memory, 0x1000UL, new List<byte> { 1, 2, 3, 4, 5, 6, 7, 8 }, (MemoryFlags)0), original);
+            return this.model.Get<ulong>("MemoryValue", symbol);
+        }
+
+        [Fact]
+        public void SymbolMemoryValueReadsTheOriginalsMemory()
+        {
+            Assert.Equal(0x0605UL, this.MemoryValue(0x1004, 2, 0x40));
+        }
+
+        [Fact]
+        public void SymbolMemoryValueByteOrderAndRange()
+        {
+            Assert.Equal(0x05060708UL, this.MemoryValue(0x1004, 4, 0x80));
+            Assert.Equal(0x04030201UL, this.MemoryValue(0x1000, 4, 0x40));
+            Assert.Equal(0x0304UL, this.MemoryValue(0x1002, 2, 0x80));
+            Assert.Equal(0x08UL, this.MemoryValue(0x1007, 1, 0x80));
+            Assert.Equal(0UL, this.MemoryValue(0x1008, 1, 0x40));
+            Assert.Equal(0UL, this.MemoryValue(0x1004, 2, 0));
+        }
+
+        [Fact]
+        public void SymbolDeleteDeletesItsSegmentable()
+        {
+            IObjectBase symbol = this.model.Make(Symbol, "N", 0x100UL, 4UL);
+            IObjectBase segmentable = this.model.Children(Segmentables, symbol).Single();
+
+            Assert.True(this.model.Set("IsDeleted", symbol, true));
+            Assert.True(this.model.Get<bool>("IsDeleted", segmentable));
+            Assert.True(this.model.Get<bool>("IsDeleted", symbol));
+        }
+
+        [Fact]
+        public void TagValueIsReadOnly()
+        {
+            IObjectBase tag = this.model.Make(Tag, "Key", "Value");
+            IObjectBase inner = this.model.Make(Tag, "Inner", "1");
+            this.model.Link(Tag, inner, tag);
+
+            Assert.False(this.model.Set("Value", tag, "Other"));
+            Assert.Equal("Value", this.model.Get<string>("Value", tag));
+            Assert.True(this.model.Set("IsDeleted", tag, true));
+            Assert.True(this.model.Get<bool>("IsDeleted", tag));
+            Assert.True(this.model.Get<bool>("IsDeleted", inner));
         }
     }
 }
