@@ -107,15 +107,15 @@ namespace torneTec.EIF.Datahandler.Exporter.Base.Relation
 			{
 			    // Add-on code modules are left out of the export.
 			    entities = entities.Where(o => datIsAddOnCode.GetValue(o) == false);
-				// The loop returns inside its first pass, so for an application only the first
-				// non-add-on module's occurrences are listed.
+				// The occurrences of all non-add-on modules are collected first, then ordered.
+                CollectAllVisitor<IObjectBase> cav = new CollectAllVisitor<IObjectBase>();
 				foreach (IObjectBase app in entities)
 			    {
-                    CollectAllVisitor<IObjectBase> cav = new CollectAllVisitor<IObjectBase>();
                     // Only occurrences that are both movable and function calls are collected.
                     relSWModuleOccurrence.Find(new IObjectBase[] { app }, 
                                                cav, 
                                                new Functor<IObjectBase, bool>(o => datIsMoveable.GetValue(o) && datIsFunctionCall.GetValue(o)));
+			    }
 
                     if (orderByServiceID)
                     {
@@ -125,10 +125,9 @@ namespace torneTec.EIF.Datahandler.Exporter.Base.Relation
                     {
                         return cav.Elements;
                     }
-			    }
 			}
 
-		    // Reached for other entity types or when every module is add-on code.
+		    // Reached only when the module relation gives no list.
 		    return Enumerable.Empty<IObjectBase>();
 		}
     }
