@@ -111,7 +111,7 @@ namespace TorneTec.Hbc.Data.Management
     }
 
     /// <summary>
-    /// A stored relation, or its inverse (children of x are the parents of x).
+    /// A stored relation, or its inverse (children of x are the parents of x), which is only read.
     /// </summary>
     internal class KernelRelation : RelationAccessorBase
     {
@@ -145,13 +145,6 @@ namespace TorneTec.Hbc.Data.Management
 
         public override void Add(IObjectBase child, IObjectBase parent, IObjectBase follower)
         {
-            if (this.inverse)
-            {
-                IObjectBase swap = child;
-                child = parent;
-                parent = swap;
-            }
-
             List<IObjectBase> children;
             if (!this.links.TryGetValue(parent, out children))
             {
