@@ -150,8 +150,8 @@ namespace TorneTec.Hbc.Data.Management
             }
 
             MethodInfo method = type.GetMethods().FirstOrDefault(m =>
-                m.GetCustomAttribute<DataAccessorProviderAttribute>() != null
-                && (m.GetCustomAttribute<DataAccessorProviderAttribute>().Name ?? m.Name) == name
+                m.GetCustomAttribute<DataAccessorProviderAttribute>() is DataAccessorProviderAttribute provider
+                && (provider.Name ?? m.Name) == name
                 && m.ReturnType == typeof(IDataAccessor<T>));
             if (method == null)
             {

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 
 using TorneTec.Hbc.Data;
@@ -13,25 +12,20 @@ namespace torneTec.EIF.Datamanager.Base
     /// added to the relation named after its entity type.
     /// </summary>
     [RelationAccessor("torneTec_EIF_ConcatenateDispatch")]
-    public class ConcatenateDispatch : RelationAccessorBase
+    public class ConcatenateDispatch : CombinedRelationAccessor
     {
         private IDataAccessor<string> datEntityTypeName;
         private IRelationAccessor[] relations;
 
         public ConcatenateDispatch(IInitializationInfo initInfo, IList args)
+            : this(initInfo, new[] { (IRelationAccessor)args[1], (IRelationAccessor)args[2] })
+        {
+        }
+
+        private ConcatenateDispatch(IInitializationInfo initInfo, IRelationAccessor[] relations) : base(relations)
         {
             this.datEntityTypeName = initInfo.BaseAccess.DataAspect.GetDataAccessor<string>("EntityTypeName");
-            this.relations = new[] { (IRelationAccessor)args[1], (IRelationAccessor)args[2] };
-        }
-
-        public override IEnumerable<IObjectBase> TopNodes
-        {
-            get { return Enumerable.Empty<IObjectBase>(); }
-        }
-
-        public override IEnumerable<IObjectBase> Children(IObjectBase t)
-        {
-            return this.relations.SelectMany(r => r.Children(t));
+            this.relations = relations;
         }
 
         public override void Add(IObjectBase child, IObjectBase parent, IObjectBase follower)
