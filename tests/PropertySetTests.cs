@@ -333,8 +333,10 @@ namespace Tests
             Assert.Equal(0UL, this.model.Get<ulong>("ContentAddr", bare));
             Assert.True(this.model.Get<bool>("ContentAvail", bare));
             Assert.False(this.model.Set("ContentAddr", withInt, 1UL));
-            Assert.False(this.model.Set("ContentAvail", withInt, false));
             Assert.Equal(0x20UL, this.model.Get<ulong>("ContentAddr", withInt));
+            Assert.False(this.model.Set("ContentAvail", withInt, true));
+            Assert.True(this.model.Set("ContentAvail", withInt, false));
+            Assert.False(this.model.Get<bool>("ContentAvail", withInt));
         }
 
         [Fact]
@@ -424,6 +426,7 @@ namespace Tests
             Assert.Equal(0x08UL, this.MemoryValue(0x1007, 1, 0x80));
             Assert.Equal(0UL, this.MemoryValue(0x1008, 1, 0x40));
             Assert.Equal(0UL, this.MemoryValue(0x1004, 2, 0));
+            Assert.Equal(0UL, this.MemoryValue(0x1006, 4, 0x40));
         }
 
         [Fact]

@@ -215,7 +215,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
 
                     return Result.Error;
                 });
-            acc.SettableFunction = SettableFunctions.ReadOnly;
+            acc.SettableFunction = SettableFunctions.Writable;
             // Changes to either address value mark this derived value as changed.
             acc.AddDependency(this.iDatKernelContentAddrInt);
             acc.AddDependency(this.iDatKernelContentAddrString);

@@ -171,10 +171,14 @@ namespace torneTec.EIF.Datamanager.Application.Entities
             try
             {
                 // The casts to int are unchecked here, so an offset or length above int.MaxValue
-                // can wrap. Skip and Take also shorten silently when the content is too short,
-                // which leaves fewer bytes than len.
+                // can wrap. When the content holds fewer than len bytes from the offset on, the
+                // value is 0.
                 cl = cl.Skip((int)offset).ToList();
                 cl = cl.Take((int)len).ToList();
+                if ((ulong)cl.Count < len)
+                {
+                    return result;
+                }
             }
             catch (Exception)
             {
