@@ -76,7 +76,7 @@ namespace Tests
         {
             ActionGroupGenerator generator = new ActionGroupGenerator(this.model.Access, null, null);
             XmlDocument document = new XmlDocument();
-            document.LoadXml("<r><a Init='1+2'/><b Other='3'/><c Init='0x10'/></r>");
+            document.LoadXml("<r><a Init='1+2'/><b Other='3'/><c Init='0x10'/><Init>7</Init></r>");
 
             IObjectBase empty = generator.Generate("Init");
             IObjectBase group = generator.Generate("Init", document.SelectNodes("//@*"));
@@ -84,6 +84,8 @@ namespace Tests
             Assert.Equal(new[] { "Init", "Init" }, this.Values<string>("Name", empty, group));
             Assert.Empty(this.model.Children("ActionGroupToAction", empty));
             Assert.Equal(new[] { "1+2", "0x10" }, this.Values<string>("Action", this.model.Children("ActionGroupToAction", group).ToArray()));
+            IObjectBase elements = generator.Generate("Init", document.SelectNodes("//Init"));
+            Assert.Equal(new[] { "7" }, this.Values<string>("Action", this.model.Children("ActionGroupToAction", elements).ToArray()));
         }
 
         [Fact]

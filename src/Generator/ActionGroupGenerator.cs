@@ -124,9 +124,9 @@ namespace torneTec.EIF.Datamanager.Application.Generator
                         // empty node list or no match gives a group without actions.
                         if (node.Name == name)
                         {
-                            // Each matching node's Value is passed as the generation argument for
+                            // Each matching node's text is passed as the generation argument for
                             // its action.
-                            action = this.genAction.Generate(node.Value);
+                            action = this.genAction.Generate(node.InnerText);
                             // The action is linked as child of the group through the
                             // ActionGroupToAction relation.
                             this.relAction.Add(action, actionGroup);
