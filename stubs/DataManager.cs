@@ -182,7 +182,7 @@ namespace TorneTec.Hbc.Data.Management
         private readonly string name;
         private readonly object[] args;
         private readonly IDataAccessor<T> kernelAccessor;
-        private readonly Dictionary<MethodInfo, IDataAccessor<T>> provided = new Dictionary<MethodInfo, IDataAccessor<T>>();
+        private readonly Dictionary<string, IDataAccessor<T>> provided = new Dictionary<string, IDataAccessor<T>>();
 
         public ManagedDataAccessor(DataManager manager, string name, object[] args)
         {
@@ -235,14 +235,22 @@ namespace TorneTec.Hbc.Data.Management
             return this.manager.PropertySetEntityTypes.Select(this.Provided).Where(a => a != null).Concat(new[] { this.kernelAccessor }).ToList();
         }
 
+        /// <summary>
+        /// The accessor that the entity type's provider gives (made once), or null when it has none.
+        /// </summary>
         private IDataAccessor<T> Provided(string entityTypeName)
         {
-            Tuple<MethodInfo, object> provider = this.manager.Provider<T>(entityTypeName, this.name);
-            IDataAccessor<T> accessor = null;
-            if (provider != null && !this.provided.TryGetValue(provider.Item1, out accessor))
+            IDataAccessor<T> accessor;
+            if (!this.provided.TryGetValue(entityTypeName, out accessor))
             {
-                object[] parameters = provider.Item1.GetParameters().Length == 0 ? new object[0] : new object[] { (IList)this.args };
-                this.provided[provider.Item1] = accessor = (IDataAccessor<T>)provider.Item1.Invoke(provider.Item2, parameters);
+                Tuple<MethodInfo, object> provider = this.manager.Provider<T>(entityTypeName, this.name);
+                if (provider != null)
+                {
+                    object[] parameters = provider.Item1.GetParameters().Length == 0 ? new object[0] : new object[] { (IList)this.args };
+                    accessor = (IDataAccessor<T>)provider.Item1.Invoke(provider.Item2, parameters);
+                }
+
+                this.provided[entityTypeName] = accessor;
             }
 
             return accessor;
