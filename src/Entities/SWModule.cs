@@ -228,8 +228,8 @@ namespace torneTec.EIF.Datamanager.Application.Entities
             {
                 // Bit 0x20 of Flags marks a symbol as add-on; e.g. Flags 0x21 matches and 0x01
                 // does not.
-                IEnumerable<IObjectBase> occurences = this.relSWModuleToSymbol.Children(origCfg).Where(o => (this.datFlags.GetValue(o) & 32u) == 32u);
-                if (occurences.Any())
+                IEnumerable<IObjectBase> addOnSymbols = this.relSWModuleToSymbol.Children(origCfg).Where(o => (this.datFlags.GetValue(o) & 32u) == 32u);
+                if (addOnSymbols.Any())
                 {
                     // Add throws on a duplicate key; it is reached only after a cache miss for the
                     // same object.

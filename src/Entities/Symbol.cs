@@ -39,7 +39,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
 
         private IDataAccessor<string>                                               datName;
         private IDataAccessor<ulong>                                                datAddress;
-        private IDataAccessor<ulong>                                                datLengh;
+        private IDataAccessor<ulong>                                                datLength;
         private IDataAccessor<IList<byte>>                                          datContent;
         private IDataAccessor<uint>                                                 datFlags;
         private IDataAccessor<Bool3>                                                datIsDeleted;
@@ -58,7 +58,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
 
             this.datName                                                            =                           this.dataManagement.DataAspect.GetDataAccessor<string>("Name");
             this.datAddress                                                         =                           this.dataManagement.DataAspect.GetDataAccessor<ulong>("Address");
-            this.datLengh                                                           =                           this.dataManagement.DataAspect.GetDataAccessor<ulong>("Length");
+            this.datLength                                                          =                           this.dataManagement.DataAspect.GetDataAccessor<ulong>("Length");
             this.datContent                                                         =                           this.dataManagement.DataAspect.GetDataAccessor<IList<byte>>("Content");
             this.datFlags                                                           =                           this.dataManagement.DataAspect.GetDataAccessor<uint>("Flags");
             this.datIsDeleted                                                       =                           this.dataKernel.DataAspect.GetDataAccessor<Bool3>("IsDeleted");
@@ -107,26 +107,26 @@ namespace torneTec.EIF.Datamanager.Application.Entities
                         if (symbol != null)
                         {
                             var adr = datAddress.GetValue(symbol);
-                            var len = datLengh.GetValue(symbol);
+                            var len = datLength.GetValue(symbol);
                             var flags = datFlags.GetValue(symbol);
 
 
                             foreach (var mem in relMemory.Children(symOriginal))
                             {
-                                var sdr = datAddress.GetValue(mem);
-                                var edr = sdr + datLengh.GetValue(mem);
+                                var startAdr = datAddress.GetValue(mem);
+                                var endAdr = startAdr + datLength.GetValue(mem);
                                 var content = datContent.GetValue(mem);
 
                                 // The range is half-open: a block starting at 0x1000 with length
                                 // 0x10 covers 0x1000 up to 0x100F, and 0x1010 falls in the next
                                 // block.
-                                if (sdr <= adr && adr < edr)
+                                if (startAdr <= adr && adr < endAdr)
                                 {
                                     // The offset is relative to the block start, e.g. address
                                     // 0x1004 in a block at 0x1000 reads from byte 4 of its
                                     // content. The first block that holds the address decides the
                                     // result.
-                                    var vv = GetValue(content, adr - sdr, len, flags);
+                                    var vv = GetValue(content, adr - startAdr, len, flags);
                                     return vv;
                                 }
                             }

@@ -27,7 +27,7 @@ namespace torneTec.EIF.Datamanager.Application.Generator
         /// The index returned by CheckArgumentSchema is the position in this array, and the cases
         /// in Generate1 rely on that order.
         /// </summary>
-        private static Type[][] ParemeterSets                                       = new Type[][]
+        private static Type[][] ParameterSets                                       = new Type[][]
         {   new Type[] {typeof(ulong), typeof(uint)},                                        // GENERATE1
             new Type[] {typeof(ulong), typeof(SWModule.Occurrence.Flags)},                   // GENERATE2
             new Type[] {typeof(IObjectBase), typeof(ulong)},                         // GENERATE3
@@ -99,7 +99,7 @@ namespace torneTec.EIF.Datamanager.Application.Generator
                 ulong adr = 0;
                 uint flags = 0;
                 IEnumerable<IObjectBase> followerSeq = null;
-                switch (args.CheckArgumentSchema(ParemeterSets))
+                switch (args.CheckArgumentSchema(ParameterSets))
                 {
                     case 0:
                         adr = (ulong)args[0];

@@ -77,7 +77,7 @@ namespace torneTec.EIF.Datamanager.Application.Generator
             {
                 var sig1 = new[] { typeof(string), typeof(string), typeof(string), typeof(string) };
                 var fsig = new[] { sig1 };
-                bool setFlags = false;
+                bool argumentsValid = false;
                 string name = string.Empty;
                 string version = string.Empty;
                 string bsname = string.Empty;
@@ -92,7 +92,7 @@ namespace torneTec.EIF.Datamanager.Application.Generator
                         version = (string)args[1];
                         bsname = (string)args[2];
                         package = (string)args[3];
-                        setFlags = true;
+                        argumentsValid = true;
                         break;
                     default:
                         return null;
@@ -100,7 +100,7 @@ namespace torneTec.EIF.Datamanager.Application.Generator
 
                 // Fields are written only after all four casts succeeded, so a record never gets a
                 // partial set of values.
-                if (setFlags)
+                if (argumentsValid)
                 {
                     this.datName.SetValue(obj, name);
                     this.datVersion.SetValue(obj, version);

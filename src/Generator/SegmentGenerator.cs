@@ -57,11 +57,11 @@ namespace torneTec.EIF.Datamanager.Application.Generator
         /// <summary>
         /// Segmentable Parameter generator.
         /// </summary>
-        private IGenerator<IObjectBase> iGenSegmenParamContentString;
+        private IGenerator<IObjectBase> iGenSegmentParamContentString;
         /// <summary>
         /// Segmentable Parameter generator.
         /// </summary>
-        private IGenerator<IObjectBase> iGenSegmenParamContentInt;
+        private IGenerator<IObjectBase> iGenSegmentParamContentInt;
         /// <summary>
         /// StartAddress or ContentName to Segment Relationaccessor.
         /// </summary>
@@ -100,8 +100,8 @@ namespace torneTec.EIF.Datamanager.Application.Generator
             // Unlike the other generators, the segmentable generator comes from the management
             // access and receives the path and offset as arguments.
             this.iGenSegmentable = this.dataManagement.DataAspect.GetGenerator<IObjectBase>("torneTec_EIF_Segmentable_StringInt");
-            this.iGenSegmenParamContentString = this.dataKernel.DataAspect.GetGenerator<IObjectBase>("torneTec_EIF_Segment_Param_Content_String");
-            this.iGenSegmenParamContentInt = this.dataKernel.DataAspect.GetGenerator<IObjectBase>("torneTec_EIF_Segment_Param_Content_Int");
+            this.iGenSegmentParamContentString = this.dataKernel.DataAspect.GetGenerator<IObjectBase>("torneTec_EIF_Segment_Param_Content_String");
+            this.iGenSegmentParamContentInt = this.dataKernel.DataAspect.GetGenerator<IObjectBase>("torneTec_EIF_Segment_Param_Content_Int");
         }
         #endregion
 
@@ -143,16 +143,16 @@ namespace torneTec.EIF.Datamanager.Application.Generator
             // flags is created.
             IObjectBase segment = null;
             IObjectBase segmentable = null;
-            IObjectBase paramContentString = null;
+            IObjectBase paramContent = null;
             bool genName = false;
             string contentName = string.Empty;
             // The "0" defaults are the text passed to the generator when no schema sets them.
             string contentIdPath = "0";
             string contentIdOffset = "0";
             string contentIdAddress = "0";
-            ulong contentId01 = 0UL;
-            ulong contentId02 = 0UL;
-            ulong contentIdAddress2 = 0UL;
+            ulong contentIdPathNumber = 0UL;
+            ulong contentIdOffsetNumber = 0UL;
+            ulong contentIdAddressNumber = 0UL;
             bool isPar = false;
             bool isString = false;
             bool addressIsString = false;
@@ -188,8 +188,8 @@ namespace torneTec.EIF.Datamanager.Application.Generator
                     break;
                 case 2:
                     contentName = (string)args[0];
-                    contentId01 = (UInt64)args[1];
-                    contentId02 = (UInt64)args[2];
+                    contentIdPathNumber = (UInt64)args[1];
+                    contentIdOffsetNumber = (UInt64)args[2];
                     flags = (Flags)args[3];
 
                     isPar = false;
@@ -199,10 +199,10 @@ namespace torneTec.EIF.Datamanager.Application.Generator
                     break;
                 case 3:
                     contentName = (string)args[0];
-                    contentId01 = (UInt64)args[1];
-                    contentId02 = (UInt64)args[2];
+                    contentIdPathNumber = (UInt64)args[1];
+                    contentIdOffsetNumber = (UInt64)args[2];
                     flags = (Flags)args[3];
-                    contentIdAddress2 = (UInt64)args[4];
+                    contentIdAddressNumber = (UInt64)args[4];
 
                     isPar = true;
                     addressIsString = false;
@@ -223,24 +223,24 @@ namespace torneTec.EIF.Datamanager.Application.Generator
                 if (addressIsString)
                 {
                     bool addressIsNumber = false;
-                    contentIdAddress2 = (UInt64)Action.Action.ProcessAction(functionProc, contentIdAddress, new string[0], out addressIsNumber);
+                    contentIdAddressNumber = (UInt64)Action.Action.ProcessAction(functionProc, contentIdAddress, new string[0], out addressIsNumber);
                     addressIsString = !addressIsNumber;
                 }
 
                 // Text addresses keep the original string; numeric ones keep the evaluated value.
                 if (addressIsString)
                 {
-                    paramContentString = this.iGenSegmenParamContentString.Generate();
-                    this.iDatContentAddrString.SetValue(paramContentString, contentIdAddress);
+                    paramContent = this.iGenSegmentParamContentString.Generate();
+                    this.iDatContentAddrString.SetValue(paramContent, contentIdAddress);
                 }
                 else
                 {
-                    paramContentString = this.iGenSegmenParamContentInt.Generate();
-                    this.iDatContentAddrInt.SetValue(paramContentString, contentIdAddress2);
+                    paramContent = this.iGenSegmentParamContentInt.Generate();
+                    this.iDatContentAddrInt.SetValue(paramContent, contentIdAddressNumber);
                 }
 
                 // The value is set before this check, so a null parameter reaches SetValue first.
-                if (paramContentString == null)
+                if (paramContent == null)
                 {
                     return null;
                 }
@@ -251,11 +251,11 @@ namespace torneTec.EIF.Datamanager.Application.Generator
             if (isString)
             {
                 bool isNumber = true;
-                contentId01 = (UInt64)Action.Action.ProcessAction(functionProc, contentIdPath, new string[0], out isNumber);
+                contentIdPathNumber = (UInt64)Action.Action.ProcessAction(functionProc, contentIdPath, new string[0], out isNumber);
 
                 if (isNumber)
                 {
-                    contentId02 = (UInt64)Action.Action.ProcessAction(functionProc, contentIdOffset, new string[0], out isNumber);
+                    contentIdOffsetNumber = (UInt64)Action.Action.ProcessAction(functionProc, contentIdOffset, new string[0], out isNumber);
                 }
 
                 // If either part is not a number, both are passed on as the original text rather
@@ -269,7 +269,7 @@ namespace torneTec.EIF.Datamanager.Application.Generator
             }
             else
             {
-                segmentable = this.iGenSegmentable.Generate(contentId01, contentId02);
+                segmentable = this.iGenSegmentable.Generate(contentIdPathNumber, contentIdOffsetNumber);
             }
 
             // No segment is created when the segmentable cannot be generated.
@@ -291,9 +291,9 @@ namespace torneTec.EIF.Datamanager.Application.Generator
             // The segmentable is the parent and the segment the child in both relations.
             this.iRelSegStringInt.Add(segmentable, segment);
 
-            if (paramContentString != null)
+            if (paramContent != null)
             {
-                this.iRelSegParContentStringInt.Add(paramContentString, segment);
+                this.iRelSegParContentStringInt.Add(paramContent, segment);
             }
 
             return segment;

@@ -66,7 +66,7 @@ namespace torneTec.EIF.Datamanager.Application.Generator
             string lenOrAction = "0";
             UInt64 addrInt = 0;
             UInt64 len = 0;
-            bool strlen = false;
+            bool isString = false;
 
             IFFunctionProcessor fp = new FunctionProcessorStandard2();
 
@@ -77,18 +77,18 @@ namespace torneTec.EIF.Datamanager.Application.Generator
                 case 0:
                     addrOrAction = (string)args[0];
                     lenOrAction = (string)args[1];
-					strlen = true;
+					isString = true;
                     break;
                 case 1:
                     addrInt = (UInt64)args[0];
                     len = (UInt64)args[1];
-					strlen = false;
+					isString = false;
                     break;
             }
 
 			// Text arguments are first tried as actions; if both evaluate, an Int segment is built
 			// from the results instead of a String one.
-			if (strlen)
+			if (isString)
 			{
 				bool ok = true;
 				if (ok)
@@ -97,10 +97,10 @@ namespace torneTec.EIF.Datamanager.Application.Generator
 					len = (UInt64)Action.Action.ProcessAction(fp, lenOrAction, new string[0], out ok);
 				// A failure on either expression falls back to storing both as strings; partial
 				// numeric results are discarded.
-				strlen = !ok;
+				isString = !ok;
 			}
 
-            if (strlen)
+            if (isString)
 			{
                 rtnObj = iGenSegmentableString.Generate();
                 // The stored text is the action string produced by fp, not the raw argument.

@@ -23,7 +23,7 @@ namespace torneTec.EIF.Datamanager.Application.Relation
 
         private Container Handle;
 
-        private IRelationAccessor relSWMoldule;
+        private IRelationAccessor relSWModule;
         private IRelationAccessor relSegment;
         private IRelationAccessor iRelCopyConfig;
 
@@ -47,7 +47,7 @@ namespace torneTec.EIF.Datamanager.Application.Relation
             
 
 
-            relSWMoldule = dataManagement.DataAspect.GetRelationAccessor("torneTec_EIF_SWModule", Handle);
+            relSWModule = dataManagement.DataAspect.GetRelationAccessor("torneTec_EIF_SWModule", Handle);
             relSegment = dataManagement.DataAspect.GetRelationAccessor("torneTec_EIF_Segment", Handle);
 	        iRelCopyConfig = dataManagement.DataAspect.GetRelationAccessor("torneTec_EIF_CopyConfig", Handle);
 
@@ -69,7 +69,7 @@ namespace torneTec.EIF.Datamanager.Application.Relation
 
         public override IEnumerable<IObjectBase> Children(IObjectBase t)
         {
-            IObjectBase configEntityOrig,cfgEntStatus;
+            IObjectBase cfgStatus,origCfgEnt;
             IEnumerable<IObjectBase> allSegments;
             List<IObjectBase> liCopyCfgSegNoDis;
 	        IEnumerable<IObjectBase> liOrigSegments;
@@ -80,25 +80,25 @@ namespace torneTec.EIF.Datamanager.Application.Relation
 			{
 				List<IObjectBase> segs = new List<IObjectBase>();
 
-				foreach (IObjectBase swModule in relSWMoldule.Children(t))
+				foreach (IObjectBase swModule in relSWModule.Children(t))
 				{
 					// Only the first status entry is followed; further entries are ignored.
-					configEntityOrig = relCfgEntToStatus.Children(swModule).FirstOrDefault();
-					cfgEntStatus = null;
+					cfgStatus = relCfgEntToStatus.Children(swModule).FirstOrDefault();
+					origCfgEnt = null;
                     allSegments = relSegment.Children(swModule);
 		            liCopyCfgSegNoDis = new List<IObjectBase>();
 					liOrigSegments = Enumerable.Empty<IObjectBase>();
 
 					// The status chain is walked only as far as it is present; if either link is
 					// missing, just the module's own segments are returned.
-					if (configEntityOrig != null)
+					if (cfgStatus != null)
 					{
-						cfgEntStatus = relStatusToOrigCfgEnt.Children(configEntityOrig).FirstOrDefault();
+						origCfgEnt = relStatusToOrigCfgEnt.Children(cfgStatus).FirstOrDefault();
 					}
 
-					if (cfgEntStatus != null)
+					if (origCfgEnt != null)
 					{
-						liOrigSegments = relSegment.Children(cfgEntStatus);
+						liOrigSegments = relSegment.Children(origCfgEnt);
 
 						// Collects the copies made from original segments so they can be left out
 						// below, since the original already stands for them.

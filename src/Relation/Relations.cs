@@ -437,7 +437,7 @@ namespace torneTec.EIF.Datamanager.Application.Relation {
         /// <returns>A relation accessor</returns>
         /// <param name="args">OccurrenceId</param>
         [RelationAccessorProvider("torneTec_EIF_Application_Occurrence2Application")]
-        public static IRelationAccessor x2ApplicationRelation(IInitializationInfo initInfo, System.Collections.IList args) {
+        public static IRelationAccessor Occurrence2ApplicationRelation(IInitializationInfo initInfo, System.Collections.IList args) {
             // The second relation here is "torneTec_EIF_HeadEntities", built over the Application
             // and SWModule relations. Both are requested through Access with args[0], so their
             // results are the redirected, per-occurrence ones from this class, not the raw base

@@ -109,10 +109,10 @@ namespace torneTec.EIF.Datahandler.Exporter.Base.Relation
 			    entities = entities.Where(o => datIsAddOnCode.GetValue(o) == false);
 				// The occurrences of all non-add-on modules are collected first, then ordered.
                 CollectAllVisitor<IObjectBase> cav = new CollectAllVisitor<IObjectBase>();
-				foreach (IObjectBase app in entities)
+				foreach (IObjectBase swModule in entities)
 			    {
                     // Only occurrences that are both movable and function calls are collected.
-                    relSWModuleOccurrence.Find(new IObjectBase[] { app }, 
+                    relSWModuleOccurrence.Find(new IObjectBase[] { swModule }, 
                                                cav, 
                                                new Functor<IObjectBase, bool>(o => datIsMoveable.GetValue(o) && datIsFunctionCall.GetValue(o)));
 			    }
