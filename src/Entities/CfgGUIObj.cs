@@ -191,14 +191,14 @@ namespace torneTec.EIF.Datamanager.Application.Entities
                     // survives enabling and disabling.
                     if (this.datStatus.GetValue(configStatusObject) == 0)
                     {
-                        this.datStatus.SetValue(configStatusObject, (uint)2);  // 2: UserDisabled
+                        this.datStatus.SetValue(configStatusObject, 2);  // 2: UserDisabled
                     }
                 }
                 else
                 {
                     if (this.datStatus.GetValue(configStatusObject) == 2)
                     {
-                        this.datStatus.SetValue(configStatusObject, (uint)0);  // 0: ConfigElem
+                        this.datStatus.SetValue(configStatusObject, 0);  // 0: ConfigElem
                     }
                 }
             }

@@ -39,7 +39,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
             Handle.Add(typeof(Access), dataManagement);
             Handle.Add("DataKernel", typeof(Access), dataKernel);
 
-            datIsDeleted = dataKernel.DataAspect.GetDataAccessor<torneTec.Common.Foundation.FundamentalTypes.Bool3>("IsDeleted");
+            datIsDeleted = dataKernel.DataAspect.GetDataAccessor<Bool3>("IsDeleted");
             datClientIsDeleted = dataManagement.DataAspect.GetDataAccessor<Boolean>("IsDeleted");
             datStatus = dataKernel.DataAspect.GetDataAccessor<uint>("Status");
             datEntityTypeName = dataKernel.DataAspect.GetDataAccessor<string>("EntityTypeName");
@@ -80,7 +80,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
             {
                 // Children are copied to a list first because the loop changes deletion state
                 // while walking them.
-                List<IObjectBase> childrenList = relOccurrences.Children(obj).ToList<IObjectBase>();
+                List<IObjectBase> childrenList = relOccurrences.Children(obj).ToList();
                 for (int i = 0; i < childrenList.Count; i++)
                 {
                     // Nested occurrences are flagged through the client IsDeleted, which runs this
@@ -97,7 +97,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
                     }
                 }
 
-                List<IObjectBase> opcodeList = relOpcode.Children(obj).ToList<IObjectBase>();
+                List<IObjectBase> opcodeList = relOpcode.Children(obj).ToList();
                 for (int i = 0; i < opcodeList.Count; i++)
                 {
                     datClientIsDeleted.SetValue(opcodeList[i], true);
@@ -113,7 +113,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
 			}
                 // Only the first linked configuration entity is marked deleted; none linked means
                 // nothing is marked.
-                IObjectBase cfgEnt = relCfgEntToStatus.Children(obj).FirstOrDefault<IObjectBase>();
+                IObjectBase cfgEnt = relCfgEntToStatus.Children(obj).FirstOrDefault();
                 if (cfgEnt != null)
                 {
                     if (value)

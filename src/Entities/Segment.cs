@@ -159,13 +159,12 @@ namespace torneTec.EIF.Datamanager.Application.Entities
                             var paramInt = this.iGenSegmentParamContentInt.Generate();
                             this.iRelSegmentParamContentInt.Add(paramInt, iObjectBase);
                             // return segment addr read accessor with new segment param int
-                            return new Pair<IObjectBase, IDataAccessor<ulong>>(paramInt, accUInt64 as IDataAccessor<ulong>);
+                            return new Pair<IObjectBase, IDataAccessor<ulong>>(paramInt, accUInt64);
                         }
                     });
             // The outer wrapper makes the combined accessor read-only even though the integer
             // branch is writable.
-            var res = new SimpleDecoratorDataAccessor<ulong>(acc as IDataAccessor<ulong>) { SettableFunction = SettableFunctions.ReadOnly };
-            return res as IDataAccessor<ulong>;
+            return new SimpleDecoratorDataAccessor<ulong>(acc) { SettableFunction = SettableFunctions.ReadOnly };
         }
 
         /// <summary>
@@ -242,12 +241,12 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         public IDataAccessor<bool> IsDeleted(IList args)
         {
             FunctorBasedDataAccessor<Bool3> acc = new FunctorBasedDataAccessor<Bool3>(this.GetIsDeleted, this.SetIsDeleted);
-            var res = new DeletePropagationDataAccessor(acc as IDataAccessor<Bool3>, this.dataManagement.DataAspect.GetDataAccessor<bool>("IsDeleted"));
+            var res = new DeletePropagationDataAccessor(acc, this.dataManagement.DataAspect.GetDataAccessor<bool>("IsDeleted"));
             // Deletion is first passed on through the string-int relation before the segment
             // itself is marked.
             res.PreDelete = this.relSegStringInt;
 
-            return res as IDataAccessor<bool>;
+            return res;
         }
 
         /// <summary>

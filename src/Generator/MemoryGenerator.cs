@@ -58,14 +58,14 @@ namespace torneTec.EIF.Datamanager.Application.Generator
 	        // Accepted argument layouts; CheckArgumentSchema returns the index of the matching
 	        // layout, or something else, which makes the method return null.
 	        Type[] arguments0 = {typeof(UInt64),
-	                             System.Type.GetType("System.Collections.Generic.List`1[System.Byte]"),
+	                             typeof(List<byte>),
                                  typeof(torneTec.EIF.Dataobject.Definitions.Memory.Flags)};
             Type[] arguments1 = {typeof(String),
-	                             System.Type.GetType("System.Collections.Generic.List`1[System.Byte]"),
+	                             typeof(List<byte>),
                                  typeof(torneTec.EIF.Dataobject.Definitions.Memory.Flags)};
             Type[] arguments2 = {typeof(IObjectBase),
                                  typeof(UInt64),
-	                             System.Type.GetType("System.Collections.Generic.List`1[System.Byte]"),
+	                             typeof(List<byte>),
                                  typeof(bool)};
 	        Type[] arguments3 = {typeof(IObjectBase)};
 	        Type[][] arguments = new Type[4][];
@@ -100,7 +100,7 @@ namespace torneTec.EIF.Datamanager.Application.Generator
 
                 case 1:
                     // (String address, List<byte> content, torneTec.EIF.Dataobject.Definitions.Memory.Flags flags)
-                    uLAddress = (UInt64)torneTec.EIF.Action.Action.ProcessAction(new torneTec.EIF.Action.FunctionProcessorStandard2(), (String)args[0], new string[0], out noError);
+                    uLAddress = torneTec.EIF.Action.Action.ProcessAction(new torneTec.EIF.Action.FunctionProcessorStandard2(), (String)args[0], new string[0], out noError);
                     content = (IList<byte>)args[1];
                     flags = (torneTec.EIF.Dataobject.Definitions.Memory.Flags)args[2];
                     uLLength = (UInt64)content.Count;

@@ -116,7 +116,7 @@ namespace torneTec.EIF.Datamanager.Application.Generator
                         break;
                     case 2:
                         // Flags are copied from the given object, which must expose a Flags value.
-                        flags = (uint)this.datFlags.GetValue((IObjectBase)args[0]);
+                        flags = this.datFlags.GetValue((IObjectBase)args[0]);
                         adr = (ulong)args[1];
                         okToInit = true;
                         break;

@@ -223,7 +223,7 @@ namespace torneTec.EIF.Datamanager.Application.Generator
                 if (addressIsString)
                 {
                     bool addressIsNumber = false;
-                    contentIdAddressNumber = (UInt64)Action.Action.ProcessAction(functionProc, contentIdAddress, new string[0], out addressIsNumber);
+                    contentIdAddressNumber = Action.Action.ProcessAction(functionProc, contentIdAddress, new string[0], out addressIsNumber);
                     addressIsString = !addressIsNumber;
                 }
 
@@ -251,11 +251,11 @@ namespace torneTec.EIF.Datamanager.Application.Generator
             if (isString)
             {
                 bool isNumber = true;
-                contentIdPathNumber = (UInt64)Action.Action.ProcessAction(functionProc, contentIdPath, new string[0], out isNumber);
+                contentIdPathNumber = Action.Action.ProcessAction(functionProc, contentIdPath, new string[0], out isNumber);
 
                 if (isNumber)
                 {
-                    contentIdOffsetNumber = (UInt64)Action.Action.ProcessAction(functionProc, contentIdOffset, new string[0], out isNumber);
+                    contentIdOffsetNumber = Action.Action.ProcessAction(functionProc, contentIdOffset, new string[0], out isNumber);
                 }
 
                 // If either part is not a number, both are passed on as the original text rather

@@ -92,9 +92,9 @@ namespace torneTec.EIF.Datamanager.Application.Generator
 			{
 				bool ok = true;
 				if (ok)
-					addrInt = (UInt64)Action.Action.ProcessAction(fp, addrOrAction, new string[0], out ok);
+					addrInt = Action.Action.ProcessAction(fp, addrOrAction, new string[0], out ok);
 				if (ok)
-					len = (UInt64)Action.Action.ProcessAction(fp, lenOrAction, new string[0], out ok);
+					len = Action.Action.ProcessAction(fp, lenOrAction, new string[0], out ok);
 				// A failure on either expression falls back to storing both as strings; partial
 				// numeric results are discarded.
 				isString = !ok;
