@@ -96,9 +96,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         {
             // IsDeleted is exposed as bool while stored as Bool3; only a true Bool3 reads as
             // deleted.
-            FunctorBasedDataAccessor<bool> prop = new FunctorBasedDataAccessor<bool>(this.GetIsDeleted, this.SetIsDeleted);
-
-            return prop;
+            return new FunctorBasedDataAccessor<bool>(this.GetIsDeleted, this.SetIsDeleted);
         }
 
         /// <summary>

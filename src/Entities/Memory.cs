@@ -69,8 +69,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
 
             // Pairs the kernel's three-state IsDeleted with the management layer's boolean
             // IsDeleted; the decorator's mapping between the two is defined outside these files.
-            var deletePropagationAccessor = new DeletePropagationDataAccessor(datIsDeleted, dataManagement.DataAspect.GetDataAccessor<bool>("IsDeleted"));
-            return deletePropagationAccessor;
+            return new DeletePropagationDataAccessor(datIsDeleted, dataManagement.DataAspect.GetDataAccessor<bool>("IsDeleted"));
         }      
         #endregion
     }

@@ -60,8 +60,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProviderAttribute]
         public IDataAccessor<Boolean> IsDeleted()
         {
-            FunctorBasedDataAccessor<Boolean> dat = new FunctorBasedDataAccessor<bool>(GetIsDeleted, SetIsDeleted);
-            return dat;
+            return new FunctorBasedDataAccessor<bool>(GetIsDeleted, SetIsDeleted);
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using TorneTec.Hbc.Data.Management;
 using TorneTec.Hbc.Data;
-using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using System.Collections;
 using TorneTec.Hbc.Data.Helpers.DataAccessor;
 using System.Collections.Generic;
@@ -95,9 +94,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         {
             // Each provider call returns a new functor accessor; args is not used by this or any
             // other provider here.
-            FunctorBasedDataAccessor<string> f = new FunctorBasedDataAccessor<string>(
-                new Functor<IObjectBase, string>(GetName));
-            return f;
+            return new FunctorBasedDataAccessor<string>(GetName);
         }
 
 
@@ -109,9 +106,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProvider]
         public IDataAccessor<string> AddressHex(IList args)
         {
-            FunctorBasedDataAccessor<string> f = new FunctorBasedDataAccessor<string>(
-                new Functor<IObjectBase, string>(GetAddressHex));
-            return f;
+            return new FunctorBasedDataAccessor<string>(GetAddressHex);
         }
 
         /// <summary>
@@ -122,9 +117,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProvider]
         public IDataAccessor<string> FlagsHex(IList args)
         {
-            FunctorBasedDataAccessor<string> f =
-            new FunctorBasedDataAccessor<string>(new Functor<IObjectBase, string>(GetFlagsHex));
-            return f;
+            return new FunctorBasedDataAccessor<string>(GetFlagsHex);
         }
 
         /// <summary>
@@ -135,9 +128,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProvider]
         public IDataAccessor<bool> IsFunction(IList args)
         {
-            FunctorBasedDataAccessor<bool> f = new FunctorBasedDataAccessor<bool>(
-                new Functor<IObjectBase, bool>(GetIsFunction));
-            return f;
+            return new FunctorBasedDataAccessor<bool>(GetIsFunction);
         }
 
         /// <summary>
@@ -148,9 +139,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProvider]
         public IDataAccessor<bool> IsFunctionCall(IList args)
         {
-            FunctorBasedDataAccessor<bool> f = new FunctorBasedDataAccessor<bool>(
-                new Functor<IObjectBase, bool>(GetIsFunctionCall));
-            return f;
+            return new FunctorBasedDataAccessor<bool>(GetIsFunctionCall);
         }
 
         /// <summary>
@@ -161,9 +150,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProvider]
         public IDataAccessor<bool> IsReadAccess(IList args)
         {
-            FunctorBasedDataAccessor<bool> f = new FunctorBasedDataAccessor<bool>(
-                new Functor<IObjectBase, bool>(GetIsReadAccess));
-            return f;
+            return new FunctorBasedDataAccessor<bool>(GetIsReadAccess);
         }
 
         /// <summary>
@@ -174,9 +161,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProvider]
         public IDataAccessor<bool> IsWriteAccess(IList args)
         {
-            FunctorBasedDataAccessor<bool> f = new FunctorBasedDataAccessor<bool>(
-               new Functor<IObjectBase, bool>(GetIsWriteAccess));
-            return f;
+            return new FunctorBasedDataAccessor<bool>(GetIsWriteAccess);
         }
 
         /// <summary>
@@ -187,9 +172,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProvider]
         public IDataAccessor<bool> IsCondIf(IList args)
         {
-            FunctorBasedDataAccessor<bool> f = new FunctorBasedDataAccessor<bool>(
-                new Functor<IObjectBase, bool>(GetIsCondIf));
-            return f;
+            return new FunctorBasedDataAccessor<bool>(GetIsCondIf);
         }
 
         /// <summary>
@@ -200,9 +183,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProvider]
         public IDataAccessor<bool> IsCondElse(IList args)
         {
-            FunctorBasedDataAccessor<bool> f = new FunctorBasedDataAccessor<bool>(
-                new Functor<IObjectBase, bool>(GetIsCondElse));
-            return f;
+            return new FunctorBasedDataAccessor<bool>(GetIsCondElse);
         }
 
         /// <summary>
@@ -213,9 +194,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProvider]
         public IDataAccessor<bool> IsMoveable(IList args)
         {
-            FunctorBasedDataAccessor<bool> f = new FunctorBasedDataAccessor<bool>(
-                new Functor<IObjectBase, bool>(GetIsMoveable));
-            return f;
+            return new FunctorBasedDataAccessor<bool>(GetIsMoveable);
         }
 
         /// <summary>
@@ -226,9 +205,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProvider]
         public IDataAccessor<bool> IsHidden(IList args)
         {
-            FunctorBasedDataAccessor<bool> f = new FunctorBasedDataAccessor<bool>(
-                new Functor<IObjectBase, bool>(GetIsHidden));
-            return f;
+            return new FunctorBasedDataAccessor<bool>(GetIsHidden);
         }
 
         /// <summary>
@@ -239,9 +216,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProvider]
         public IDataAccessor<bool> HasVisibleChildren(IList args)
         {
-            FunctorBasedDataAccessor<bool> f = new FunctorBasedDataAccessor<bool>(
-                 new Functor<IObjectBase, bool>(GetHasVisibleChildren));
-            return f;
+            return new FunctorBasedDataAccessor<bool>(GetHasVisibleChildren);
         }
 
         /// <summary>
@@ -252,9 +227,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProvider]
         public IDataAccessor<IObjectBase> ParentSWModule(IList args)
         {
-            FunctorBasedDataAccessor<IObjectBase> f = new FunctorBasedDataAccessor<IObjectBase>(
-                new Functor<IObjectBase, IObjectBase>(GetParentSWModule));
-            return f;
+            return new FunctorBasedDataAccessor<IObjectBase>(GetParentSWModule);
         }
 
         /// <summary>
@@ -267,9 +240,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         {
             // The accessor reads as bool but clears the cache as a side effect each time its value
             // is fetched.
-            FunctorBasedDataAccessor<bool> f = new FunctorBasedDataAccessor<bool>(
-                new Functor<IObjectBase, bool>(ClearParentSWModuleSymbolsFcn));
-            return f;
+            return new FunctorBasedDataAccessor<bool>(ClearParentSWModuleSymbolsFcn);
         }
 
         /// <summary>
@@ -280,9 +251,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProvider]
         public IDataAccessor<bool> IsForLibrary(IList args)
         {
-            FunctorBasedDataAccessor<bool> f = new FunctorBasedDataAccessor<bool>(
-                new Functor<IObjectBase, bool>(GetIsForLibrary));
-            return f;
+            return new FunctorBasedDataAccessor<bool>(GetIsForLibrary);
         }
 
         /// <summary>

@@ -135,8 +135,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         public IDataAccessor<bool> IsAddOnCode(IList args)
         {
             // Read-only: no setter is supplied, so IsAddOnCode can only be computed.
-            FunctorBasedDataAccessor<bool> acc = new FunctorBasedDataAccessor<bool>(GetIsAddOnCode);
-            return acc;
+            return new FunctorBasedDataAccessor<bool>(GetIsAddOnCode);
         }
 
         /// <summary>
@@ -145,8 +144,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProvider()]
         public IDataAccessor<IObjectBase> ParentSWModule(IList args)
         {
-            FunctorBasedDataAccessor<IObjectBase> acc = new FunctorBasedDataAccessor<IObjectBase>(GetParentSWModule);
-            return acc;
+            return new FunctorBasedDataAccessor<IObjectBase>(GetParentSWModule);
         }
 
         /// <summary>
@@ -156,8 +154,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         [DataAccessorProvider()]
         public IDataAccessor<bool> ClearParentSWModuleSymbols(IList args)
         {
-            FunctorBasedDataAccessor<bool> acc = new FunctorBasedDataAccessor<bool>(ClearParentSWModuleSymbolsFcn);
-            return acc;
+            return new FunctorBasedDataAccessor<bool>(ClearParentSWModuleSymbolsFcn);
         }
 
         /// <summary>
@@ -172,10 +169,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         {
             // Setting true runs the whole cascade in SetIsDeleted; setting false only clears the
             // module's own flag and restores no children.
-            FunctorBasedDataAccessor<bool> acc = new FunctorBasedDataAccessor<bool>(
-                                                                                    this.GetIsDeleted,
-                                                                                    this.SetIsDeleted);
-            return acc;
+            return new FunctorBasedDataAccessor<bool>(this.GetIsDeleted, this.SetIsDeleted);
         }
 
         #endregion

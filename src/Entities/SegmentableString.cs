@@ -59,8 +59,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
         {
             // Combines the stored Bool3 flag with the client IsDeleted accessor so a delete here
             // reaches the client layer.
-            DeletePropagationDataAccessor dat = new DeletePropagationDataAccessor(datIsDeleted, dataManagement.DataAspect.GetDataAccessor<Boolean>("IsDeleted"));
-            return dat;
+            return new DeletePropagationDataAccessor(datIsDeleted, dataManagement.DataAspect.GetDataAccessor<Boolean>("IsDeleted"));
         }
     }
 }

@@ -92,7 +92,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
             // The value is computed on each read: the symbol is resolved through its inverse, the
             // object original and a symbol of the same name, then read out of the memory block
             // whose range holds its address. Any miss along the way gives 0.
-            var res = new FunctorBasedDataAccessor<ulong>(
+            return new FunctorBasedDataAccessor<ulong>(
                 delegate(IObjectBase obj)
                 {
                     var symName = datName.GetValue(obj);
@@ -126,8 +126,7 @@ namespace torneTec.EIF.Datamanager.Application.Entities
                                     // 0x1004 in a block at 0x1000 reads from byte 4 of its
                                     // content. The first block that holds the address decides the
                                     // result.
-                                    var vv = GetValue(content, adr - startAdr, len, flags);
-                                    return vv;
+                                    return GetValue(content, adr - startAdr, len, flags);
                                 }
                             }
                         }
@@ -136,8 +135,6 @@ namespace torneTec.EIF.Datamanager.Application.Entities
                     return 0;
                }
             );
-
-            return res;
         }
 
         /// <summary>
