@@ -5,7 +5,6 @@ using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Management;
 using torneTec.EIF.Dataobject.Definitions;
 using torneTec.EIF.Tools;
-using torneTec.EIF.Datamanager.Application.Generator;
 
 namespace torneTec.EIF.Datamanager.Application.Generator
 {

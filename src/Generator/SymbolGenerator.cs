@@ -5,7 +5,6 @@ using torneTec.Common.Foundation.FundamentalTypes;
 using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Management;
 using torneTec.EIF.Dataobject.Definitions;
-using torneTec.EIF.Datamanager.Application.Generator;
 using torneTec.EIF.Tools;
 
 namespace torneTec.EIF.Datamanager.Application.Generator
